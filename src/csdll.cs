@@ -1,7 +1,4 @@
 using System;
-using System.Linq;
-using System.Data.SqlClient;
-using System.Data;
 namespace myfristdll
 {
     public class csdll
@@ -39,7 +36,6 @@ namespace myfristdll
             {
                 endText = "0" + endText;
             }
-            DataSet ds = new DataSet();
             // The temp table is named after the year and holds one column per month, c01 to c12,
             // filled one row per month.
             createSql = "if (object_id('tempdb..#" + yy + "') is not null)begin drop table #" + yy + " end CREATE TABLE #" + yy + " (shopid varchar(15),c01 numeric(18,4),c02 numeric(18,4),c03 numeric(18,4),c04 numeric(18,4),c05 numeric(18,4),c06 numeric(18,4),c07 numeric(18,4),c08 numeric(18,4),c09 numeric(18,4),c10 numeric(18,4),c11 numeric(18,4),c12 numeric(18,4)) ";
@@ -76,7 +72,7 @@ namespace myfristdll
 
 
 
-            return createSql+" " + monthsSql+" "+selectSql+"";
+            return createSql+" " + monthsSql+" "+selectSql;
         }
         #endregion
 
