@@ -57,9 +57,9 @@ namespace myfristdll
                     headcountSql = "if (object_id('tempdb..#rs" + yearMonth + "') is not null)begin drop table #rs" + yearMonth + " end begin select shopid,sum(ygrs)as 合计人数 into #rs" + yearMonth + " from basenumber  where orderdate like '" + yearText + "-" + monthText + "%' and shopid=" + sid + " group by shopid end";
                     issuedSql = "if (object_id('tempdb..#je" + yearMonth + "') is not null)begin drop table #je" + yearMonth + " end begin select shopid,sum(almoney) as 总金额 into #je" + yearMonth + " from  mat_lldt where lsh in(select lsh from mat_llmt where orderdate like '" + yearText + "-" + monthText + "%' and storeno='03' and flag=1 and shopid=" + sid + ") and matno in(select matno from basemats where type in(1,2,3))  group by shopid end";
                     returnedSql = "if (object_id('tempdb..#jet" + yearMonth + "') is not null)begin drop table #jet" + yearMonth + " end begin select shopid,sum(almoney) as 退总金额 into #jet" + yearMonth + " from  mat_tldt where lsh in(select lsh from mat_tlmt where orderdate like '" + yearText + "-" + monthText + "%' and storeno='03' and flag=1 and shopid=" + sid + ") and matno in(select matno from basemats where type in(1,2,3))  group by shopid end";
-                    // Inner joins mean a month with no returns, no issues or no headcount rows
-                    // inserts nothing; a zero headcount sum fails the division in SQL.
-                    insertSql = "insert into #" + yearText + "(shopid,c" + monthText + ") select shopname,(总金额-退总金额)/合计人数*" + days + " from #je" + yearMonth + " a,#rs" + yearMonth + " b,baseshop c,#jet" + yearMonth + " d  where a.shopid=b.shopid and a.shopid=c.shopid and a.shopid=d.shopid";
+                    // Inner joins mean a month with no issues or no headcount rows inserts nothing;
+                    // a month with no returns counts them as 0. A zero headcount sum fails the division in SQL.
+                    insertSql = "insert into #" + yearText + "(shopid,c" + monthText + ") select shopname,(总金额-isnull(退总金额,0))/合计人数*" + days + " from #je" + yearMonth + " a,#rs" + yearMonth + " b,baseshop c left join #jet" + yearMonth + " d on c.shopid=d.shopid  where a.shopid=b.shopid and a.shopid=c.shopid";
 
                     monthsSql = monthsSql + " " + headcountSql + " " + issuedSql + " " + returnedSql + " " + insertSql + " ";
                     columns = columns + "sum(c"+monthText+") as '"+yearText + "年" + monthText + "月',";
