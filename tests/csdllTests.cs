@@ -17,12 +17,11 @@ public class csdllTests
             Assert.Contains("into #jet2023" + mm + " from  mat_tldt", sql);
             Assert.Contains("insert into #2023(shopid,c" + mm + ")", sql);
             // A month with no returns still inserts its figure, counting returns as 0.
-            Assert.Contains("(总金额-isnull(退总金额,0))/合计人数", sql);
             Assert.Contains("baseshop c left join #jet2023" + mm + " d on c.shopid=d.shopid  where a.shopid=b.shopid and a.shopid=c.shopid ", sql);
         }
-        Assert.Contains("/合计人数*30 from #je202309", sql);
-        Assert.Contains("/合计人数*31 from #je202310", sql);
-        Assert.Contains("/合计人数*30 from #je202311", sql);
+        Assert.Contains("(总金额-isnull(退总金额,0))/合计人数*30 from #je202309", sql);
+        Assert.Contains("(总金额-isnull(退总金额,0))/合计人数*31 from #je202310", sql);
+        Assert.Contains("(总金额-isnull(退总金额,0))/合计人数*30 from #je202311", sql);
         Assert.EndsWith(" select shopid as 公司,sum(c09) as '2023年09月',sum(c10) as '2023年10月',sum(c11) as '2023年11月' from #2023 group by shopid ", sql);
     }
 
